@@ -72,7 +72,7 @@ namespace KNmDeptpBD.Tests
         }
 
         [Fact]
-        public void DBNull_SeEnviaComoArregloVacio()
+        public void DBNull_SeEnviaComoArregloConCadenaVacia()
         {
             KNmDeptp deptp = servidor.Conecta("ana");
             object pDataOUT;
