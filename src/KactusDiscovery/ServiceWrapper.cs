@@ -9,7 +9,7 @@ namespace KactusDiscovery
         public ServiceWrapper(string valueA, string valueB)
         {
             EndpointAddress direccion = new EndpointAddress("net.tcp://" + valueA + "/" + valueB);
-            Channel = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), direccion).CreateChannel();
+            Channel = new ChannelFactory<T>(new NetTcpBinding(), direccion).CreateChannel();
         }
     }
 }

@@ -15,7 +15,7 @@ namespace KactusServer
             string direccion = "net.tcp://localhost:" + puerto + "/" + servicio;
 
             ServiceHost host = new ServiceHost(typeof(KNmDeptpWCF));
-            host.AddServiceEndpoint(typeof(IKNmDeptpWCF), new NetTcpBinding(SecurityMode.None), direccion);
+            host.AddServiceEndpoint(typeof(IKNmDeptpWCF), new NetTcpBinding(), direccion);
             host.Open();
             Console.WriteLine("Servidor Kactus de prueba escuchando en " + direccion);
             Thread.Sleep(Timeout.Infinite);

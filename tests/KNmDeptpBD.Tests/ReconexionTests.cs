@@ -39,6 +39,21 @@ namespace KNmDeptpBD.Tests
         }
 
         [Fact]
+        public void ServidorCaido_ProgramLoginDevuelveError()
+        {
+            KNmDeptp deptp = servidor.Conecta("ana");
+            object pDataOUT;
+            string pStError;
+
+            servidor.Detiene();
+            int value = deptp.ProgramLogin(new object[] { "ana", "clave" }, out pDataOUT, out pStError);
+            servidor.Inicia();
+
+            Assert.Equal(1, value);
+            Assert.NotEmpty(pStError);
+        }
+
+        [Fact]
         public void ConexionCaida_ConIngresoRechazado_LanzaCOMException()
         {
             KNmDeptp deptp = servidor.Conecta("");
