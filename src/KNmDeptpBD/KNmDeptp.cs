@@ -35,7 +35,7 @@ namespace KNmDeptpBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -44,7 +44,7 @@ namespace KNmDeptpBD
 
                 return data;
             }
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object data = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -86,14 +86,14 @@ namespace KNmDeptpBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object data = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref objPar, ref OwnerData);
                 Params = "";
                 return data;
             }
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object data = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref objPar, ref OwnerData);
@@ -126,7 +126,7 @@ namespace KNmDeptpBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_DataRequest(ProviderName, objPar);
@@ -151,7 +151,7 @@ namespace KNmDeptpBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetProviderNames();
@@ -176,7 +176,7 @@ namespace KNmDeptpBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex) 
+            catch (CommunicationException) 
             {
                 InicializaServer();
                 return com.AS_GetParams(ProviderName, ref OwnerData);
@@ -201,7 +201,7 @@ namespace KNmDeptpBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -470,7 +470,7 @@ namespace KNmDeptpBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException ex)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 object[] pArrIn = (object[])pDataIN;
@@ -482,7 +482,7 @@ namespace KNmDeptpBD
 
                 return value;
             }
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object[] pArrIn = (object[])pDataIN;
