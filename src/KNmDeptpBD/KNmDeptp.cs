@@ -68,7 +68,7 @@ namespace KNmDeptpBD
 
             object[] objPar = null;
 
-            if (Params is object[] && !(Params is System.DBNull))
+            if (Params is object[])
                 objPar = (object[])Params;
             else
             {
